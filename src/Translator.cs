@@ -89,5 +89,7 @@ public class Translator : MonoBehaviour {
     }
     public void CompleteMove() {
         clicked = false;
+        // A completed move is no longer paused, so the next press starts a new step.
+        stopped_tween = null;
     }
 }
