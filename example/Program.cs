@@ -70,7 +70,7 @@ boat.bouancy_elastic = 0.5f;
 
 MusicPlayer music = Make<MusicPlayer>("Music");
 music.a_clip = Clip("theme", 120);
-AdsManager ads = Make<AdsManager>("Ads");
+Make<AdsManager>("Ads");
 
 Run(0.02f);
 Say("music plays " + music.GetComponent<AudioSource>().clip.name + ": " + music.GetComponent<AudioSource>().isPlaying + "; fader alpha " + player.ztm.alpha.ToString("F2"));
