@@ -67,6 +67,15 @@ boat.bouancy_strenght = 20;
 boat.bouancy_time = 0.5f;
 boat.bouancy_vibrato = 4;
 boat.bouancy_elastic = 0.5f;
+Dictionary<string, Trigger> buttons = new Dictionary<string, Trigger>();
+foreach(string type in new[] { "Left", "Right", "Jump", "Boyancy", "Stop" })
+{
+	Trigger button = Make<Trigger>(type + "Button");
+	button.type = type;
+	button.target = boat;
+	button.a_snd = Clip("click", 0.2f);
+	buttons[type] = button;
+}
 
 MusicPlayer music = Make<MusicPlayer>("Music");
 music.a_clip = Clip("theme", 120);
@@ -207,11 +216,7 @@ void Click(Component c)
 
 void Press(string button, float wait)
 {
-	Trigger t = Make<Trigger>(button + "Button");
-	t.type = button;
-	t.target = boat;
-	t.a_snd = Clip("click", 0.2f);
-	Click(t);
+	Click(buttons[button]);
 	Run(wait);
 	Say("boat at " + boat.transform.position + ", angles " + boat.transform.localEulerAngles + ", sound " + boat.a_src.clip.name);
 }
