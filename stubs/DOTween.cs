@@ -130,7 +130,7 @@ namespace DG.Tweening
 		{
 			foreach(Tween t in tweens.ToList())
 			{
-				if(t.target is Component c && c.gameObject.destroyed)
+				if((object)t.target != null && t.target.Destroyed)
 				{
 					t.killed = true;
 				}

@@ -443,7 +443,7 @@ namespace UnityEngine
 		internal static void Call(Component c, string methodName, object value = null)
 		{
 			MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			if(m != null && !c.gameObject.destroyed)
+			if(m != null && !c.Destroyed)
 			{
 				m.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : new[] { value }, null);
 			}
