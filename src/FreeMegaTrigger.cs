@@ -31,7 +31,7 @@ public class FreeMegaTrigger : MonoBehaviour
 		Vector3 curScreenPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z);
 		
 		Vector3 offset_ = Camera.main.ScreenToWorldPoint(curScreenPoint);
-		transform.position = offset_;
+		transform.position = offset_ + offset;
 	}
 	
 	void OnTriggerEnter(Collider other)

@@ -80,12 +80,14 @@ public class MegaTrigger : MonoBehaviour
 	{
 		if(actions[id]._trans_click && id < actions.Count - 1)
 		{
+			DisablePrevAnimations();
 			id++;
 			CreateStateSeq();
 			Debug.Log("Clicked");
 		}
 		else if(click_to_begin)
 		{
+			DisablePrevAnimations();
 			id = 0;
 			CreateStateSeq();
 			Debug.Log("Clicked");
@@ -470,6 +472,7 @@ public class MegaTrigger : MonoBehaviour
 		{
 			if(!actions[id]._loop)//проверка не выствлен ли повтор последнего действия
 			{
+				DisablePrevAnimations();
 				id++;
 				CreateStateSeq();
 			}
@@ -483,6 +486,7 @@ public class MegaTrigger : MonoBehaviour
 		{
 			if(g_loop)//глобальный повтор
 			{
+				DisablePrevAnimations();
 				id = 0;
 				CreateStateSeq();
 			}
@@ -493,11 +497,16 @@ public class MegaTrigger : MonoBehaviour
 				{
 					if(r_loop)
 					{
-						// r_loop stops sound and the timer, then sets only action 0's animator
-						// bools. No clips, object steps, paths or timer restart, so the list does
-						// not continue.
+						// r_loop stops sound, the timer, the lip-sync tween and the pending object
+						// steps, then sets only action 0's animator bools. No clips, object steps,
+						// paths or timer restart, so the list does not continue.
 						DisablePrevAnimations();
 						timer.Kill(false);
+						lipsync_tween.Kill(false);
+						foreach(Sequence s in obj_seq)
+						{
+							s.Kill(false);
+						}
 
 						foreach(AudioSource a in a_src)
 						{

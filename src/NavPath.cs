@@ -13,13 +13,11 @@ public class NavPath : MonoBehaviour {
 	
 	void Update () 
 	{
-		// The count comes from this transform but the children come from root, so both must have
-		// as many children.
-		for(int i = 0; i < transform.childCount; i++)
+		for(int i = 0; i < root.childCount; i++)
 		{
 			root.GetChild(i).name = "node_" + i;
 
-			if(i + 1 < transform.childCount)
+			if(i + 1 < root.childCount)
 			{
 				if(!isLocal)
 				{
