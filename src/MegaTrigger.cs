@@ -374,10 +374,10 @@ public class MegaTrigger : MonoBehaviour
 	}
 
 	/// <summary>
-	/// pass follows the ObjParameters.c_options order. p_index selects link_trans for the same
+	/// state follows the ObjParameters.c_options order. p_index selects link_trans for the same
 	/// step, so link_trans is indexed like c_state.
 	/// </summary>
-	public void EnableObj(int index_, int pass, int p_index)
+	public void EnableObj(int index_, int state, int p_index)
 	{
 		//0 - Включить
 		//1 - Выключить
@@ -386,7 +386,7 @@ public class MegaTrigger : MonoBehaviour
 		//4 - Вкл.физику
 		//5 - Выкл.физику
 
-		switch(pass)
+		switch(state)
 		{
 			case 0:
 			Debug.Log("Включить");
@@ -415,7 +415,7 @@ public class MegaTrigger : MonoBehaviour
 
 			case 4:
 			Debug.Log("Вкл. физику");
-			Rigidbody2D _rg = actions[id].obj_param[index_].c_object.transform.GetComponent<Rigidbody2D>() as Rigidbody2D;
+			Rigidbody2D _rg = actions[id].obj_param[index_].c_object.transform.GetComponent<Rigidbody2D>();
 			
 			if(_rg != null)
 			{
@@ -429,7 +429,7 @@ public class MegaTrigger : MonoBehaviour
 
 			case 5:
 			Debug.Log("Выкл. физику");
-			Rigidbody2D _rb = actions[id].obj_param[index_].c_object.transform.GetComponent<Rigidbody2D>() as Rigidbody2D;
+			Rigidbody2D _rb = actions[id].obj_param[index_].c_object.transform.GetComponent<Rigidbody2D>();
 			
 			if(_rb != null)
 			{
