@@ -217,37 +217,37 @@ public class MegaTrigger : MonoBehaviour
 			// but only entries 0 to 3 get a moving tween.
 			if(!global_path)
 			{
-				for(int lp__ = 0; lp__ < actions[id].local_path_list.Count; lp__++)
+				for(int lp = 0; lp < actions[id].local_path_list.Count; lp++)
 				{
-					GeneratePathMap(lp__);
+					GeneratePathMap(lp);
 
-					if(actions[id].local_path_list[lp__].local_ch != null && actions[id].local_path_list[lp__].local_path != null)
+					if(actions[id].local_path_list[lp].local_ch != null && actions[id].local_path_list[lp].local_path != null)
 					{
-						if(actions[id].local_path_list[lp__].local_path_teleport)
+						if(actions[id].local_path_list[lp].local_path_teleport)
 						{
 							// The character is snapped to node 0 so the walk starts on the path.
 							// This needs at least one child node.
-							actions[id].local_path_list[lp__].local_ch.position = actions[id].local_path_list[lp__].local_path_map[0];
+							actions[id].local_path_list[lp].local_ch.position = actions[id].local_path_list[lp].local_path_map[0];
 						}
 
-						if(lp__ == 0)
+						if(lp == 0)
 						{
 							// All local paths share the duration _time, so a longer path is walked
 							// faster and all of them finish together.
-							path_tween.Add(actions[id].local_path_list[lp__].local_ch.DOPath(actions[id].local_path_list[lp__].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_A));
+							path_tween.Add(actions[id].local_path_list[lp].local_ch.DOPath(actions[id].local_path_list[lp].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_A));
 						}
-						if(lp__ == 1)
+						if(lp == 1)
 						{
 
-							path_tween.Add(actions[id].local_path_list[lp__].local_ch.DOPath(actions[id].local_path_list[lp__].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_B));
+							path_tween.Add(actions[id].local_path_list[lp].local_ch.DOPath(actions[id].local_path_list[lp].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_B));
 						}
-						if(lp__ == 2)
+						if(lp == 2)
 						{
-							path_tween.Add(actions[id].local_path_list[lp__].local_ch.DOPath(actions[id].local_path_list[lp__].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_C));
+							path_tween.Add(actions[id].local_path_list[lp].local_ch.DOPath(actions[id].local_path_list[lp].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_C));
 						}
-						if(lp__ == 3)
+						if(lp == 3)
 						{
-							path_tween.Add(actions[id].local_path_list[lp__].local_ch.DOPath(actions[id].local_path_list[lp__].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_D));
+							path_tween.Add(actions[id].local_path_list[lp].local_ch.DOPath(actions[id].local_path_list[lp].local_path_map.ToArray(), actions[id]._time, PathType.Linear, PathMode.Full3D, 5).SetEase(Ease.Linear).OnWaypointChange(FaceToLocalNode_D));
 						}
 					}
 				}
