@@ -30,8 +30,7 @@ public class FreeMegaTrigger : MonoBehaviour
 	{
 		Vector3 curScreenPoint = new Vector3(Input.mousePosition.x, Input.mousePosition.y, screenPoint.z);
 		
-		Vector3 offset_ = Camera.main.ScreenToWorldPoint(curScreenPoint);
-		transform.position = offset_ + offset;
+		transform.position = Camera.main.ScreenToWorldPoint(curScreenPoint) + offset;
 	}
 	
 	void OnTriggerEnter(Collider other)
