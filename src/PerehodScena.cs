@@ -45,6 +45,6 @@ public class PerehodScena : MonoBehaviour
     void OnMouseExit()      //Метод выхода из области курсора.
     {
         // Resets to white rather than restoring the original color.
-        GetComponent<Renderer>().material.color = new Color(1, 1, 1);
+        GetComponent<Renderer>().material.color = Color.white;
     }
 }
